@@ -186,8 +186,8 @@ public abstract class BaseMinigame : MonoBehaviour
     {
         // Perpendicular with line from lunchbox to center with length = 1
         Vector2 lunchboxPos = BaseCharacter.Instanse.Lunchbox.transform.position;
-        // Built from the lunchbox position alone; the comment above describes the intended curve.
-        Vector2 perpendicular = new Vector2(-lunchboxPos.x, lunchboxPos.x + lunchboxPos.y);
+        // The line runs from the world origin to the lunchbox, so (-y, x) is perpendicular to it.
+        Vector2 perpendicular = new Vector2(-lunchboxPos.y, lunchboxPos.x);
 
         // Square quadratic Bezier curve
         Vector2 mediumPoint = perpendicular.normalized * LunchBoxDataConfig.DistanceOfPerpendicularForMiddlePoint;

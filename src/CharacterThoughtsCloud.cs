@@ -99,8 +99,8 @@ public class CharacterThoughtsCloud : MonoBehaviour
             m_NumbersText.gameObject.SetActive(true);
             m_NumbersText.text = string.Format("{0}", number);
             // Colours are indexed from 1, so number 1 uses numbersColors[0]; with the check Length
-            // > number, the last colour in the array is never used.
-            if (numbersColors != null && number > 0 && numbersColors.Length > number)
+            // >= number, the last colour in the array is used too.
+            if (numbersColors != null && number > 0 && numbersColors.Length >= number)
             {
                 m_NumbersText.color = numbersColors[number-1];
             }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using UnityEngine;
-using Goodies.Generics;
 
 /// <summary>
 /// Implements the Generic Database, to have more control over the shapes and what is shown.

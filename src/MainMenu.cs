@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Parse;
 using System.Collections.Generic;
 using DarkTonic.MasterAudio;
 

@@ -15,8 +15,8 @@ public class ScrollPanelHandler : MonoBehaviour, IDragHandler
 
 	public void OnDrag(PointerEventData eventData) {
 		// The screen-space delta goes through ScreenToWorldPoint, as a point rather than a
-		// direction, and needs a press camera on the event; null fails here.
-		Vector3 delta = eventData.pressEventCamera.ScreenToWorldPoint(eventData.delta);
+		// direction, minus the converted zero; a null press camera on the event fails here.
+		Vector3 delta = eventData.pressEventCamera.ScreenToWorldPoint(eventData.delta) - eventData.pressEventCamera.ScreenToWorldPoint(Vector3.zero);
 		if (delta.y > 0) {
 			if (downPointThisPanel.position.y + delta.y < downPointScreen.position.y) {
 				transform.position += ( Vector3.up * delta.y);

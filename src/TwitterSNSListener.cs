@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Parse;
 
 /// <summary>
 /// Logs every Twitter agent event; each handler writes to the console only while debug is set.

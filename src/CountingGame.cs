@@ -1,0 +1,80 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Shows a few items of one fruit; the character thinks of their number N and each tap counts one
+/// aloud and sends it to the lunchbox. The N-th tap completes the round.
+/// </summary>
+public class CountingGame : BaseTouchFruitsGame
+{
+    private int countFruits;
+    private bool isPlaying;
+
+    public override void Awake()
+    {
+        base.Awake();
+        foreach (GenericItem item in GenericItemList)
+        {
+            item.OnTouched = OnItemTouched;
+        }
+    }
+
+    /// <summary>
+    /// Shows countFruits items picked at random from the scene's list and hides the rest.
+    /// </summary>
+    protected override void fillItemList()
+    {
+        isPlaying = false;
+        FruitItem fruit = Fruits.getRandomMainItem();
+        countFruits = Random.Range(MIN_FRUIT_COUNT, Mathf.Min(MAX_FRUIT_COUNT, GenericItemList.Count) + 1);
+
+        excludeIndexHashSet.Clear();
+        for (int i = 0; i < countFruits; i++)
+        {
+            excludeIndexHashSet.Add(GamePlayControl.Instanse.getRandomIndex(GenericItemList.Count, excludeIndexHashSet));
+        }
+
+        for (int i = 0; i < GenericItemList.Count; i++)
+        {
+            GenericItem item = GenericItemList[i];
+            bool shown = excludeIndexHashSet.Contains(i);
+            item.gameObject.SetActive(shown);
+            if (shown)
+            {
+                item.Show(fruit);
+                genericItemList.Add(item);
+            }
+        }
+    }
+
+    /// <summary>
+    /// ThinkEmpty opens the bubble (the move to this game closed it) before the number is shown.
+    /// </summary>
+    protected override void AfterStartGame()
+    {
+        BaseCharacter.Instanse.ThinkEmpty();
+        BaseCharacter.Instanse.ThinkNumber(countFruits);
+        SoundManager.PlayCountingExplanation(this, countFruits);
+        isPlaying = true;
+    }
+
+    /// <summary>
+    /// Taps count only while the round runs and only on items not yet collected.
+    /// </summary>
+    protected override void OnItemTouched(GenericItem item)
+    {
+        if (!isPlaying || !genericItemList.Contains(item))
+        {
+            return;
+        }
+
+        successItemCounted++;
+        SoundManager.PlayCountFruits(successItemCounted);
+        if (successItemCounted == countFruits)
+        {
+            isPlaying = false;
+            isComplete = true;
+        }
+        StartCoroutine(CollectItem(item, isComplete));
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A background splat; BackgroundSplatGenerator moves only objects that carry one.
+/// </summary>
+public class SplatItem : BackgroundItem
+{
+}

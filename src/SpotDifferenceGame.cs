@@ -1,0 +1,9 @@
+public class SpotDifferenceGame
+{
+	public enum GameType
+	{
+		DIFFERENT,
+		BIGGEST,
+		MISSING
+	}
+}
