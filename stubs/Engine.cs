@@ -361,11 +361,15 @@ namespace UnityStub
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), true);
-                    if (!serialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (!Serialized(f) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     f.SetValue(to, MapValue(f.GetValue(from), map));
                 }
             }
+        }
+
+        private static bool Serialized(FieldInfo f)
+        {
+            return (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), true);
         }
 
         /// <summary>As Unity does, a serialized field of a [Serializable] class or list type is never null.</summary>
@@ -376,11 +380,10 @@ namespace UnityStub
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Type type = f.FieldType;
-                    bool serialized = (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), true);
                     bool plainClass = type.IsClass && type.IsSerializable && type != typeof(string) && !type.IsArray
                         && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
                         && (!type.IsGenericType || type.GetGenericTypeDefinition() == typeof(List<>));
-                    if (serialized && plainClass && f.GetValue(c) == null) f.SetValue(c, Activator.CreateInstance(type, true));
+                    if (Serialized(f) && plainClass && f.GetValue(c) == null) f.SetValue(c, Activator.CreateInstance(type, true));
                 }
             }
         }

@@ -68,8 +68,8 @@ namespace UnityEngine
         {
             GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
             if (go == null) return;
-            while (go.transform.parent != null) go = go.transform.parent.gameObject;
-            go.keep = true;
+            if (go.transform.parent != null) Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects: " + go.name);
+            else go.keep = true;
         }
 
         public static T Instantiate<T>(T original) where T : Object
