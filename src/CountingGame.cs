@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Shows a few items of one fruit; the character thinks of their number N and each tap counts one
@@ -20,31 +19,24 @@ public class CountingGame : BaseTouchFruitsGame
     }
 
     /// <summary>
-    /// Shows countFruits items picked at random from the scene's list and hides the rest.
+    /// Shows up to MAX_FRUIT_COUNT items of one fruit; N is fewer than them, so the last tap leaves
+    /// some to fade.
     /// </summary>
     protected override void fillItemList()
     {
         isPlaying = false;
         FruitItem fruit = Fruits.getRandomMainItem();
-        countFruits = Random.Range(MIN_FRUIT_COUNT, Mathf.Min(MAX_FRUIT_COUNT, GenericItemList.Count) + 1);
-
-        excludeIndexHashSet.Clear();
-        for (int i = 0; i < countFruits; i++)
-        {
-            excludeIndexHashSet.Add(GamePlayControl.Instanse.getRandomIndex(GenericItemList.Count, excludeIndexHashSet));
-        }
-
         for (int i = 0; i < GenericItemList.Count; i++)
         {
             GenericItem item = GenericItemList[i];
-            bool shown = excludeIndexHashSet.Contains(i);
-            item.gameObject.SetActive(shown);
-            if (shown)
+            item.gameObject.SetActive(i < MAX_FRUIT_COUNT);
+            if (i < MAX_FRUIT_COUNT)
             {
                 item.Show(fruit);
                 genericItemList.Add(item);
             }
         }
+        countFruits = Random.Range(MIN_FRUIT_COUNT, genericItemList.Count);
     }
 
     /// <summary>

@@ -55,7 +55,7 @@ public static class TestHost
             object value = f.GetValue(null);
             if (f.IsInitOnly) { if (value is IDictionary) ((IDictionary)value).Clear(); else if (value is IList) ((IList)value).Clear(); else value?.GetType().GetMethod("Clear")?.Invoke(value, null); }
             else if (f.FieldType == typeof(bool)) f.SetValue(null, false);
-            else if (!f.FieldType.IsValueType && f.FieldType != typeof(string)) f.SetValue(null, null);
+            else if (!f.FieldType.IsValueType) f.SetValue(null, null);
         }
     }
 
