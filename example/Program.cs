@@ -115,6 +115,7 @@ public static class Program
     {
         StringBuilder sb = new StringBuilder();
         foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf)) Describe(root, 0, sb);
+        if (Engine.GuiLabels.Count > 0) sb.AppendLine("GUI buttons: " + string.Join(" | ", Engine.GuiLabels).Replace("\n", "\\n"));
         return sb.ToString();
     }
 

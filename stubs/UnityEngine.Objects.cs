@@ -94,11 +94,6 @@ namespace UnityEngine
             return FindObjectsOfType<T>().FirstOrDefault();
         }
 
-        public static Object FindObjectOfType(Type type)
-        {
-            return Engine.Find(type).FirstOrDefault();
-        }
-
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return Engine.Find(typeof(T)).Cast<T>().ToArray();
@@ -221,8 +216,6 @@ namespace UnityEngine
                 Engine.EnabledChanged(this);
             }
         }
-
-        public bool isActiveAndEnabled { get { return m_Enabled && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -233,15 +226,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.done = true;
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
-        }
     }
 
     /// <summary>Translation only: a world position is the parent's world position plus the local one.</summary>
@@ -271,8 +255,6 @@ namespace UnityEngine
             get { return localRotation; }
             set { localRotation = value; }
         }
-
-        public int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index) { return children[index]; }
 
@@ -360,16 +342,14 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1 : 0; } }
     }
 
-    /// <summary>No network here: a request finishes at once with no bytes and an error.</summary>
+    /// <summary>No network here: a request finishes at once with no bytes.</summary>
     public class WWW
     {
         public readonly string url;
         public WWW(string url) { this.url = url; Debug.Log("WWW: no network for " + url); }
         public bool isDone { get { return true; } }
         public byte[] bytes { get { return new byte[0]; } }
-        public string error { get { return "no network"; } }
     }
 }

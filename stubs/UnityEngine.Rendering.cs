@@ -32,8 +32,6 @@ namespace UnityEngine
     public class SpriteRenderer : Behaviour
     {
         public Sprite sprite;
-        public Color color = Color.white;
-        public int sortingOrder;
         private Material m_Material;
 
         /// <summary>Each renderer has its own material, as Unity's renderer.material gives.</summary>
@@ -85,7 +83,6 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public bool preserveAspect;
-        public float fillAmount = 1;
 
         public void SetNativeSize()
         {
@@ -96,7 +93,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = string.Empty;
-        public int fontSize = 14;
     }
 }
 
@@ -110,7 +106,6 @@ namespace UnityEngine.EventSystems
     }
 
     public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
@@ -124,8 +119,6 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 }

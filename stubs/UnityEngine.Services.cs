@@ -38,7 +38,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get { return 1f / 30f; } }
         public static float time { get { return (float)Engine.time; } }
-        public static int frameCount { get { return Engine.FrameCount; } }
     }
 
     public enum NetworkReachability
@@ -142,13 +141,9 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) { string v; return Values.TryGetValue(key, out v) ? int.Parse(v) : defaultValue; }
         public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
-        public static float GetFloat(string key, float defaultValue = 0) { string v; return Values.TryGetValue(key, out v) ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : defaultValue; }
-        public static void SetFloat(string key, float value) { Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
         public static string GetString(string key, string defaultValue = "") { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Values[key] = value; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
         {
@@ -178,8 +173,6 @@ namespace UnityEngine
     {
         None,
         Escape,
-        Space,
-        Return,
         Q
     }
 
@@ -187,11 +180,9 @@ namespace UnityEngine
     public static class Input
     {
         public static Touch[] touches { get { return Engine.touches; } }
-        public static int touchCount { get { return Engine.touches.Length; } }
         public static bool GetKey(KeyCode key) { return Engine.keys.Contains(key.ToString().ToLowerInvariant()); }
         public static bool GetKey(string name) { return Engine.keys.Contains(name.ToLowerInvariant()); }
         public static bool GetKeyDown(KeyCode key) { return GetKey(key); }
-        public static bool GetKeyDown(string name) { return GetKey(name); }
     }
 
     public static class Screen
