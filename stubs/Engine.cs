@@ -95,14 +95,16 @@ namespace UnityStub
             guiLabel = nextGuiLabel; nextGuiLabel = null;
             GuiLabels.Clear();
 
-            foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
+            // Behaviours made during this frame start in the next one.
+            List<MonoBehaviour> behaviours = objects.SelectMany(go => go.components).OfType<MonoBehaviour>().ToList();
+            foreach (MonoBehaviour b in behaviours)
             {
-                if (!Live(b) || b.started) continue;
+                if (b.started || !Live(b)) continue;
                 b.started = true;
                 SendMessage(b, "Start");
             }
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.started)) if (Live(b)) SendMessage(b, "Update");
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.started)) if (Live(b)) SendMessage(b, "OnGUI");
+            foreach (MonoBehaviour b in behaviours) if (b.started && Live(b)) SendMessage(b, "Update");
+            foreach (MonoBehaviour b in behaviours) if (b.started && Live(b)) SendMessage(b, "OnGUI");
             foreach (Coroutine c in coroutines.ToList()) Step(c);
             coroutines.RemoveAll(c => c.done);
             while (toDestroy.Count > 0)
@@ -113,11 +115,6 @@ namespace UnityStub
             }
             touches = new Touch[0]; keys.Clear(); guiLabel = null;
             if (pendingScene != null) LoadScene(pendingScene);
-        }
-
-        private static List<MonoBehaviour> Behaviours()
-        {
-            return objects.Where(go => !go.isPrefab).SelectMany(go => go.components).OfType<MonoBehaviour>().ToList();
         }
 
         private static bool Live(Behaviour b)
@@ -167,10 +164,9 @@ namespace UnityStub
 
         internal static IEnumerable<Object> Find(Type type)
         {
-            if (type == typeof(GameObject))
-                return objects.Where(go => !go.isPrefab && !go.destroyed && go.activeInHierarchy).Cast<Object>().ToList();
-            return objects.Where(go => !go.isPrefab && !go.destroyed && go.activeInHierarchy)
-                .SelectMany(go => go.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).Cast<Object>().ToList();
+            List<GameObject> active = objects.Where(go => go.activeInHierarchy).ToList();
+            if (type == typeof(GameObject)) return active.Cast<Object>().ToList();
+            return active.SelectMany(go => go.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).Cast<Object>().ToList();
         }
 
         /// <summary>Makes an object as a prefab: its messages never run, as for an asset.</summary>
@@ -357,34 +353,28 @@ namespace UnityStub
 
         private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
-            for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!Serialized(f) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    f.SetValue(to, MapValue(f.GetValue(from), map));
-                }
-            }
+            foreach (FieldInfo f in SerializedFields(from.GetType()))
+                if (!f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(to, MapValue(f.GetValue(from), map));
         }
 
-        private static bool Serialized(FieldInfo f)
+        /// <summary>The fields Unity serializes (public or [SerializeField]) of a component type and its game bases.</summary>
+        private static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
-            return (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), true);
+            for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), true)) yield return f;
         }
 
         /// <summary>As Unity does, a serialized field of a [Serializable] class or list type is never null.</summary>
         private static void CreateSerializedFields(Component c)
         {
-            for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            foreach (FieldInfo f in SerializedFields(c.GetType()))
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    Type type = f.FieldType;
-                    bool plainClass = type.IsClass && type.IsSerializable && type != typeof(string) && !type.IsArray
-                        && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
-                        && (!type.IsGenericType || type.GetGenericTypeDefinition() == typeof(List<>));
-                    if (Serialized(f) && plainClass && f.GetValue(c) == null) f.SetValue(c, Activator.CreateInstance(type, true));
-                }
+                Type type = f.FieldType;
+                bool plainClass = type.IsClass && type.IsSerializable && type != typeof(string) && !type.IsArray
+                    && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
+                    && (!type.IsGenericType || type.GetGenericTypeDefinition() == typeof(List<>));
+                if (plainClass && f.GetValue(c) == null) f.SetValue(c, Activator.CreateInstance(type, true));
             }
         }
 

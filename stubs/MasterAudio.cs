@@ -34,15 +34,7 @@ namespace DarkTonic.MasterAudio
         public static bool IsPlaying(string id)
         {
             float end;
-            return playingUntil.TryGetValue(id, out end) && Now() < end;
-        }
-
-        // Engine time starts again at 0 after a reset: what played before has ended.
-        static float lastNow;
-        static float Now()
-        {
-            if (Time.time < lastNow) playingUntil.Clear();
-            return lastNow = Time.time;
+            return playingUntil.TryGetValue(id, out end) && Time.time < end;
         }
 
         void Awake()
@@ -67,7 +59,7 @@ namespace DarkTonic.MasterAudio
         {
             string bus = BusOf(id);
             bool muted = bus != null && mutedBuses.Contains(bus);
-            playingUntil[id] = Now() + LengthOf(id);
+            playingUntil[id] = Time.time + LengthOf(id);
             Played.Add(id);
             Debug.Log("MasterAudio: play " + id + how + (muted ? " (bus " + bus + " muted)" : ""));
         }

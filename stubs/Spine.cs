@@ -102,7 +102,7 @@ namespace Spine
 
         public void SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            Animation animation = new SkeletonData(Owner.animationDurations).FindAnimation(animationName);
+            Animation animation = Owner.Skeleton.Data.FindAnimation(animationName);
             if (animation == null)
                 throw new ArgumentException("Animation not found: " + animationName);
             tracks[trackIndex] = new TrackEntry { Animation = animation, Loop = loop };
