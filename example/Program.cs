@@ -80,11 +80,6 @@ public static class Program
         return go;
     }
 
-    private static T[] GetComponents<T>(this GameObject go)
-    {
-        return go.GetComponentsInChildren<T>(true).Where(c => ((Component)(object)c).gameObject == go).ToArray();
-    }
-
     /// <summary>A public method on a component of the object, as a UI button calls it.</summary>
     public static void Click(GameObject go, string method, string arg)
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows a few items of one fruit; the character thinks of their number N and each tap counts one
+/// Shows items of one fruit; the character thinks of a number N and each tap counts one
 /// aloud and sends it to the lunchbox. The N-th tap completes the round.
 /// </summary>
 public class CountingGame : BaseTouchFruitsGame
