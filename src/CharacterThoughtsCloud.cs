@@ -80,6 +80,7 @@ public class CharacterThoughtsCloud : MonoBehaviour
         m_GenericText.gameObject.SetActive(false);
         m_ImageShape.gameObject.SetActive(false);
         m_ImageNumber.gameObject.SetActive(false);
+        m_NumbersText.gameObject.SetActive(false);
 		// ShowNumber switches the displays off one by one and leaves the bubble root as it is, so
 		// it does not show the bubble itself.
 		newText.gameObject.SetActive(false);
@@ -163,6 +164,7 @@ public class CharacterThoughtsCloud : MonoBehaviour
         m_NumbersText.gameObject.SetActive(false);
         m_ImageShape.gameObject.SetActive(false);
         m_GenericText.gameObject.SetActive(false);
+		newText.gameObject.SetActive(false);
 
         Sprite sprite = findWordSprite(text);
         if (sprite != null)
@@ -202,6 +204,7 @@ public class CharacterThoughtsCloud : MonoBehaviour
         m_ImageNumber.gameObject.SetActive(false);
         m_NumbersText.gameObject.SetActive(false);
         m_GenericText.gameObject.SetActive(false);
+		newText.gameObject.SetActive(false);
         m_ImageShape.gameObject.SetActive(true);
 
         m_ImageShape.sprite = shape;

@@ -247,16 +247,22 @@ public class GameTests
         Assert.Equal("NumberText", shown());
         Assert.Equal("8", text("NumberText").text);
         Assert.Equal(Color.green, text("NumberText").color);
+        girl.ThinkNumber(3);
+        Assert.Equal("Number", shown());
 
+        Sprite star = Sprite.Create("star", 100, 100);
+        girl.ThinkWordColor("blue", Color.blue);
+        Assert.Equal("ColorWordText", shown());
+        Assert.Equal("blue", text("ColorWordText").text);
+        Assert.Equal(Color.blue, text("ColorWordText").color);
+        girl.ThinkShape(star);
+        Assert.Equal("Shape", shown());
+        girl.ThinkWordColor("blue", Color.blue);
         girl.ThinkWordColor("Red", Color.white);
         Assert.Equal("Word", shown());
         Assert.Equal("c_red", image("Word").sprite.name);
         Vector2 size = image("Word").rectTransform.sizeDelta;
         Assert.True(size.x > 0 && size.x <= 200 && size.y > 0 && size.y <= 50, "word size " + size);
-        girl.ThinkWordColor("blue", Color.blue);
-        Assert.Equal("ColorWordText", shown());
-        Assert.Equal("blue", text("ColorWordText").text);
-        Assert.Equal(Color.blue, text("ColorWordText").color);
 
         girl.ThinkColorLetter("A", "Red");
         Assert.Equal("ColorLetter", shown());
@@ -266,7 +272,6 @@ public class GameTests
         Assert.Equal("z", text("GenericText").text);
         Assert.Equal(Color.yellow, text("GenericText").color);
 
-        Sprite star = Sprite.Create("star", 100, 100);
         girl.ThinkShape(star);
         Assert.Equal("Shape", shown());
         Assert.Same(star, image("Shape").sprite);
