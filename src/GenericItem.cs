@@ -24,19 +24,11 @@ public class GenericItem : MonoBehaviour, IPointerClickHandler
     /// </summary>
     public Action<GenericItem> OnTouched;
 
-    private FruitItem fruit;
-
-    public FruitItem Fruit
-    {
-        get { return fruit; }
-    }
-
     /// <summary>
     /// Shows fruit at the start pose, full size and opaque, undoing the last round's collect or fade.
     /// </summary>
     public void Show(FruitItem fruit)
     {
-        this.fruit = fruit;
         m_Image.sprite = fruit.Texture;
         m_Image.color = new Color(m_Image.color.r, m_Image.color.g, m_Image.color.b, 1);
         transform.localPosition = startPosition;

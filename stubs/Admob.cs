@@ -10,14 +10,12 @@ public class AdmobAd
     static AdmobAd instance;
     public static AdmobAd Instance() { return instance ?? (instance = new AdmobAd()); }
 
-    public string bannerId;
     public string interstitialId;
     public bool interstitialReady;
     public int interstitialsShown;
 
     public void Init(string bannerId, string interstitialId)
     {
-        this.bannerId = bannerId;
         this.interstitialId = interstitialId;
         Debug.Log("Admob: init banner " + bannerId + " interstitial " + interstitialId);
     }

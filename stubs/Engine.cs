@@ -71,7 +71,6 @@ namespace UnityStub
 
         // ---------------- host input, one frame each ----------------
         public static void Touches(params Touch[] t) { nextTouches = t; }
-        public static void Key(KeyCode key) { nextKeys.Add(key.ToString().ToLowerInvariant()); }
         public static void Key(string key) { nextKeys.Add(key.ToLowerInvariant()); }
         public static void Gui(string label) { nextGuiLabel = label; }
 

@@ -1,7 +1,7 @@
 // Stand-in for the Master Audio plug-in (DarkTonic.MasterAudio): a sound device without sound.
 // It keeps which sounds play (each for its length), muted buses and playlists, paused playlists
-// and the playlist volume, and prints one line per action. Host: SoundLengths (id -> seconds,
-// default DefaultSoundLength) and SoundBuses (id -> bus name; a sound not listed is on no bus).
+// and the playlist volume, and prints one line per action. Every sound lasts DefaultSoundLength
+// and is on no bus, so StopBus stops nothing.
 // The static calls work whether or not a MasterAudio object exists; Awake only keeps the object.
 using System.Collections;
 using System.Collections.Generic;
@@ -12,8 +12,6 @@ namespace DarkTonic.MasterAudio
     public class MasterAudio : MonoBehaviour
     {
         public static float DefaultSoundLength = 1f;
-        public static readonly Dictionary<string, float> SoundLengths = new Dictionary<string, float>();
-        public static readonly Dictionary<string, string> SoundBuses = new Dictionary<string, string>();
 
         // Readable state: Played (every id, in order), IsPlaying, IsBusMuted, IsPlaylistMuted,
         // PlaylistsPaused, PlaylistMasterVolume.
@@ -43,32 +41,18 @@ namespace DarkTonic.MasterAudio
             Debug.Log("MasterAudio: created " + name);
         }
 
-        static string BusOf(string id)
-        {
-            string bus;
-            return SoundBuses.TryGetValue(id, out bus) ? bus : null;
-        }
-
-        static float LengthOf(string id)
-        {
-            float length;
-            return SoundLengths.TryGetValue(id, out length) ? length : DefaultSoundLength;
-        }
-
         static void Begin(string id, string how)
         {
-            string bus = BusOf(id);
-            bool muted = bus != null && mutedBuses.Contains(bus);
-            playingUntil[id] = Time.time + LengthOf(id);
+            playingUntil[id] = Time.time + DefaultSoundLength;
             Played.Add(id);
-            Debug.Log("MasterAudio: play " + id + how + (muted ? " (bus " + bus + " muted)" : ""));
+            Debug.Log("MasterAudio: play " + id + how);
         }
 
         public static void PlaySound(string id) { Begin(id, ""); }
 
         public static IEnumerator PlaySoundAndWaitUntilFinished(string id, float volume)
         {
-            Begin(id, " at " + volume + " and wait " + LengthOf(id) + " s");
+            Begin(id, " at " + volume + " and wait " + DefaultSoundLength + " s");
             while (IsPlaying(id))
                 yield return null;
         }
@@ -112,13 +96,9 @@ namespace DarkTonic.MasterAudio
         public static void MuteBus(string bus) { mutedBuses.Add(bus); Debug.Log("MasterAudio: mute bus " + bus); }
         public static void UnmuteBus(string bus) { mutedBuses.Remove(bus); Debug.Log("MasterAudio: unmute bus " + bus); }
 
-        // Bus names match case-sensitively, as sound ids do.
         public static void StopBus(string bus)
         {
-            int stopped = 0;
-            foreach (string id in new List<string>(playingUntil.Keys))
-                if (BusOf(id) == bus && IsPlaying(id)) { playingUntil.Remove(id); stopped++; }
-            Debug.Log("MasterAudio: stop bus " + bus + " (" + stopped + " stopped)");
+            Debug.Log("MasterAudio: stop bus " + bus);
         }
     }
 

@@ -2,7 +2,7 @@
 // polls without a server. A session starts only with a non-empty key. getPoll without the
 // current session, or without a tag, answers PJPollNotAvailable; with both, a poll for the tag is
 // ready and, with AutoShowPoll, shown (it stays the shown poll until resetPollProcess).
-// Readable state: Polljoy.Session, Polljoy.ShownPoll, Polljoy.PollsMade.
+// Readable state: Polljoy.Session, Polljoy.ShownPoll.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -55,8 +55,8 @@ public static class Polljoy
     public static string Session { get; private set; }
     public static bool AutoShowPoll;
     public static PJPoll ShownPoll { get; private set; }
-    public static int PollsMade { get; private set; }
     static int sessions;
+    static int polls;
 
     public static void startSession(string appId)
     {
@@ -85,7 +85,7 @@ public static class Polljoy
             listener.PJPollNotAvailable(status);
             return;
         }
-        PJPoll poll = new PJPoll { PollId = ++PollsMade, Tag = tag };
+        PJPoll poll = new PJPoll { PollId = ++polls, Tag = tag };
         Debug.Log("Polljoy: poll " + poll.PollId + " for " + tag + (AutoShowPoll ? " ready and shown" : " ready"));
         listener.PJPollIsReady(new List<PJPoll> { poll });
         if (!AutoShowPoll)

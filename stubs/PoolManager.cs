@@ -2,7 +2,7 @@
 // first use, that reuse despawned copies of a prefab instead of instantiating new ones.
 // Spawn reactivates a despawned copy of the same prefab (or instantiates one) under the parent;
 // Despawn deactivates a copy for reuse. Copies destroyed meanwhile (e.g. by a scene load) are
-// dropped. Readable state: SpawnPool.SpawnedCount, DespawnedCount.
+// dropped. Readable state: SpawnPool.SpawnedCount.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -42,7 +42,6 @@ namespace PathologicalGames
         public SpawnPool(string poolName) { this.poolName = poolName; }
 
         public int SpawnedCount { get { DropDestroyed(); return spawned.Count; } }
-        public int DespawnedCount { get { DropDestroyed(); int n = 0; foreach (List<Transform> l in despawned.Values) n += l.Count; return n; } }
 
         void DropDestroyed()
         {

@@ -62,14 +62,11 @@ namespace Spine
         public Animation(string name, float duration) { Name = name; Duration = duration; }
     }
 
-    // A timeline event (name and string value). The stand-in's skeleton data holds no timeline
-    // events, so the Event callback never fires.
+    // A timeline event. The stand-in's skeleton data holds no timeline events, so the Event
+    // callback never fires and no Event is made.
     public class Event
     {
-        readonly string name;
         public string String;
-        public Event(string name, string stringValue) { this.name = name; String = stringValue; }
-        public override string ToString() { return name; }
     }
 
     public class AnimationState

@@ -43,7 +43,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
@@ -154,26 +153,19 @@ namespace UnityEngine
 
     public enum TouchPhase
     {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Moved
     }
 
     public struct Touch
     {
         public int fingerId;
-        public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
     }
 
     public enum KeyCode
     {
-        None,
-        Escape,
-        Q
+        Escape
     }
 
     /// <summary>Fed by the host for one frame (UnityStub.Engine.Touches, Key).</summary>
