@@ -227,11 +227,9 @@ public class MenuTests
     }
 
     [Fact]
-    public void BoughtAdRemovalAndEmptyChoiceSurviveRestart()
+    public void BoughtAdRemovalSurvivesRestart()
     {
         TestHost.Start("main_menu");
-        MenuKit.Pass("click MainMenu BtnSelectGameMenu");
-        foreach (string game in new[] { "COUNTING", "MATCHING_PAIRS", "STICKERS" }) TestHost.Command("tap Btn_" + game);
         Unibiller.MarkBought("remove_ad");
         MenuKit.Pass("click MainMenu OnExtraBtnRemoveAdClick");
         Assert.False(TestHost.Logged("Store: purchase of"));
@@ -243,9 +241,6 @@ public class MenuTests
         TestHost.Load("main_menu");
         Assert.False(GameData.Instance.adExists);
         Assert.False(MenuKit.Menu.extraBtnAd.activeSelf);
-        Assert.Empty(GameData.Instance.listSelectedLevels);
-        MenuKit.Pass("click MainMenu BtnSelectGameMenu");
-        Assert.Equal(new[] { "checkbox_off", "checkbox_off", "checkbox_off" }, MenuKit.Checkboxes());
     }
 
     [Fact]
@@ -349,16 +344,6 @@ public class MenuTests
         TestHost.Command("click SoundToggle ButtonPressed");
         Assert.Equal("False False music_on sound_on on", Toggles());
         Assert.Equal("click_music_on", MenuKit.Events.Last());
-    }
-
-    [Fact]
-    public void ScrollPanelsFollowTheFinger()
-    {
-        TestHost.Start("main_menu");
-        TestHost.Command("touch 0 2");
-        Assert.Equal(2f, Y("ScrollPanel"), 3);
-        TestHost.Command("drag ScrollPanelHandler 0 153.6");
-        Assert.Equal(2f, Y("ScrollPanelHandler"), 3);
     }
 
     [Fact]

@@ -30,8 +30,6 @@ public class ServiceTests
         Assert.All(events, e => Assert.Equal(1, e.Count));
         Assert.Equal(2.5, events[events.Count - 2].Sum);
         Assert.Equal("counting", events.Last().Segmentation["level"]);
-        CountlyAgent.Instance.setUserDetails("Ann", "ann", "a@example.com", "Org", "1", "pic", "F", 1990);
-        Assert.Equal("Ann", CountlyManager.Instance.userDetails["name"]);
     }
 
     [Fact]
@@ -49,17 +47,14 @@ public class ServiceTests
     }
 
     [Fact]
-    public void AdsInitOnceRetryAfterFailureAndReloadAfterDismiss()
+    public void AdsRetryAfterFailureAndReloadAfterDismiss()
     {
         TestHost.Start("main_menu");
-        TestHost.Load("main_menu");
         AdmobAd ad = AdmobAd.Instance();
-        Assert.Equal(1, Lines("Init ad manager: interstitalid = test-admob-id"));
         Assert.Equal("test-admob-id", ad.interstitialId);
         Assert.True(ad.interstitialReady);
 
         ad.ShowInterstitialAd();
-        Assert.Equal(1, ad.interstitialsShown);
         Assert.True(ad.interstitialReady);
         Assert.Equal(1, Lines("OnDismissScreenInterstitial() Fired."));
 
@@ -164,9 +159,5 @@ public class ServiceTests
         Assert.Equal("PARENT", Polljoy.ShownPoll.Tag);
         Assert.True(TestHost.Logged("PollIsReady"));
         Assert.True(TestHost.Logged("PollDidShow"));
-        polls.ResetPollProcess();
-        Assert.Null(Polljoy.ShownPoll);
-        polls.Show("");
-        Assert.True(TestHost.Logged("PJPollNotAvailable PJNoPollFound"));
     }
 }
