@@ -137,6 +137,7 @@ public abstract class BaseMinigame : MonoBehaviour
         // Subclasses build their items here, after the canvas is active and sized, so layout uses
         // the final dimensions.
         BeforeStartGame();
+        OnGameStarted();
 
         if (!startImmediate)
         {
@@ -157,6 +158,7 @@ public abstract class BaseMinigame : MonoBehaviour
                 FadeInTitleAction(deltaTime);
             },m_FadeTitleTime));
             AfterStartGame();
+            OnGameAppeared();
         }, startImmediate);
     }
 

@@ -171,8 +171,8 @@ public class CharacterThoughtsCloud : MonoBehaviour
         {
             m_ImageWord.gameObject.SetActive(true);
             m_ImageWord.sprite = sprite;
-            // Fits the sprite in the reference box: for a 200x50 box and a 100x100 sprite, rateW
-            // is 0.5 and rateH is 2, giving 100 by 25.
+            // Fits the sprite in the reference box keeping its proportions: for a 200x50 box and a
+            // 100x100 sprite, rateW is 0.5 and rateH is 2, giving 50 by 50.
             float rateW = sprite.rect.width / m_ColorWordsSpritesWidth;
             float rateH = sprite.rect.height / m_ColorWordsSpritesHeight;
             float width;
@@ -180,12 +180,12 @@ public class CharacterThoughtsCloud : MonoBehaviour
             if (rateW >= rateH)
             {
                 width = m_ColorWordsSpritesWidth;
-                height = m_ColorWordsSpritesHeight;
+                height = sprite.rect.height / rateW;
             }
             else
             {
-                width = m_ColorWordsSpritesWidth / rateH;
-                height = width / m_ColorWordsSpritesWidth * m_ColorWordsSpritesHeight;
+                width = sprite.rect.width / rateH;
+                height = m_ColorWordsSpritesHeight;
             }
             m_ImageWord.rectTransform.sizeDelta = new Vector2(width, height);
         }

@@ -5,9 +5,8 @@ public class EscapeToScene : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		// GetKey is true every frame while the key is held, so the load can be requested more than
-		// once.
-		if (Input.GetKey(KeyCode.Escape))
+		// GetKeyDown is true only in the frame the key goes down, so the load is requested once.
+		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			GoToMainMenu ();
 		}

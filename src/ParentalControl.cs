@@ -42,11 +42,13 @@ public class ParentalControl : MonoBehaviour {
 	}
 
 	void Update () {
-		// Pressing the "q" key passes the check without a swipe.
+		// In the editor, pressing the "q" key passes the check without a swipe; builds have no such way.
+#if UNITY_EDITOR
 		if (Input.GetKey ("q")) {
 			nextStep ();
 			gameObject.SetActive (false);
 		}
+#endif
 
 		// Exactly two touches are needed, and both must be moving in the same frame.
 		Touch[] myTouches = Input.touches;

@@ -48,7 +48,7 @@ public class SoundManager : MonoBehaviour {
     {
         // The sequence runs on the caller's coroutine, so it ends if that object is disabled or
         // destroyed.
-        caller.StartCoroutine (PlayLetterExplanationC (caller, letter));
+        StartVoiceSequence (caller, PlayLetterExplanationC (caller, letter));
     }
     static IEnumerator PlayLetterExplanationC (MonoBehaviour caller, char letter)
     {
@@ -64,7 +64,7 @@ public class SoundManager : MonoBehaviour {
 
     public static void PlayTouchLetter (MonoBehaviour caller, string letter, string fruitId)
     {
-        caller.StartCoroutine (PlayTouchLetterC (caller, letter, fruitId));
+        StartVoiceSequence (caller, PlayTouchLetterC (caller, letter, fruitId));
     }
     static IEnumerator PlayTouchLetterC (MonoBehaviour caller, string letter, string fruitId)
     {
@@ -85,7 +85,7 @@ public class SoundManager : MonoBehaviour {
     }
     public static void PlayFiguresExplanation (MonoBehaviour caller, string figureId)
     {
-        caller.StartCoroutine (PlayFiguresExplanationC (caller, figureId));
+        StartVoiceSequence (caller, PlayFiguresExplanationC (caller, figureId));
     }
     static IEnumerator PlayFiguresExplanationC (MonoBehaviour caller, string figureId)
     {
@@ -115,7 +115,7 @@ public class SoundManager : MonoBehaviour {
     /* Puzzle */
     public static void PlayPuzzleExplanation (MonoBehaviour caller, string fruitId)
     {
-        caller.StartCoroutine (PlayPuzzleExplanationC (caller, fruitId));
+        StartVoiceSequence (caller, PlayPuzzleExplanationC (caller, fruitId));
     }
     static IEnumerator PlayPuzzleExplanationC (MonoBehaviour caller, string fruitId)
     {
@@ -137,7 +137,7 @@ public class SoundManager : MonoBehaviour {
     }
     public static void PlayMatchingExplanation(MonoBehaviour caller)
     {
-        caller.StartCoroutine (PlayMatchingExplanationC (caller));
+        StartVoiceSequence (caller, PlayMatchingExplanationC (caller));
     }
     static IEnumerator PlayMatchingExplanationC(MonoBehaviour caller)
     {
@@ -158,7 +158,7 @@ public class SoundManager : MonoBehaviour {
     /* Color */
     public static void PlayColorExplanation (MonoBehaviour caller, ItemProperties.Color color)
     {
-        caller.StartCoroutine (PlayColorExplanationC (caller, color));
+        StartVoiceSequence (caller, PlayColorExplanationC (caller, color));
     }
     public static void PlayColor (ItemProperties.Color color)
     {
@@ -195,7 +195,7 @@ public class SoundManager : MonoBehaviour {
     /* Counting */
     public static void PlayCountingExplanation(MonoBehaviour caller, int countFruits)
     {
-        caller.StartCoroutine (PlayCountingExplanationC (caller, countFruits));
+        StartVoiceSequence (caller, PlayCountingExplanationC (caller, countFruits));
     }
     static IEnumerator PlayCountingExplanationC(MonoBehaviour caller, int countFruits)
     {
@@ -307,6 +307,20 @@ public class SoundManager : MonoBehaviour {
         // Stops the bus named "VOICE", while checkVoiceEnabled mutes "voice"; the names differ in
         // case.
         DarkTonic.MasterAudio.MasterAudio.StopBus ("VOICE");
+        // The last voice sequence stops too, so none of its later clips plays over the new sound.
+        if (voiceCaller != null)                                {   voiceCaller.StopCoroutine (voiceSequence);               }
+    }
+
+    static MonoBehaviour voiceCaller;
+    static Coroutine voiceSequence;
+    /// <summary>
+    /// Recorded once the sequence's first step has run, so the StopEverythingVoice in that step stops
+    /// only the sequence before it.
+    /// </summary>
+    static void StartVoiceSequence (MonoBehaviour caller, IEnumerator sequence)
+    {
+        voiceSequence = caller.StartCoroutine (sequence);
+        voiceCaller = caller;
     }
 
     public static void PlaySound(string id)

@@ -60,14 +60,19 @@ public class TwitterSNSTest:MonoBehaviour{
     }
 	
 	/// <summary>
-	/// The image is posted only after the download finishes; a failed download still posts whatever
-	/// bytes it holds.
+	/// The image is posted only after the download finishes; a failed download is reported and posts
+	/// nothing.
 	/// </summary>
 	IEnumerator LoadImageFromWeb(string url) {
-		WWW www = new WWW(url);
-		yield return www;
-		byte[] imgBytes = www.bytes;
-		
-		TwitterSNS.Instance().PostImage(imgBytes, "Image description");
+		using (WWW www = new WWW(url)) {
+			yield return www;
+			if (!string.IsNullOrEmpty(www.error)) {
+				Debug.LogError("Image download failed: " + www.error);
+				yield break;
+			}
+			byte[] imgBytes = www.bytes;
+			
+			TwitterSNS.Instance().PostImage(imgBytes, "Image description");
+		}
 	}
 }

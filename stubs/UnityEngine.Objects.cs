@@ -218,6 +218,11 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null) routine.done = true;
+        }
+
     }
 
     /// <summary>Translation only: a world position is the parent's world position plus the local one.</summary>
@@ -336,12 +341,14 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
     }
 
-    /// <summary>No network here: a request finishes at once with no bytes.</summary>
-    public class WWW
+    /// <summary>No network here: a request finishes at once with no bytes and an error.</summary>
+    public class WWW : IDisposable
     {
         public readonly string url;
         public WWW(string url) { this.url = url; Debug.Log("WWW: no network for " + url); }
         public bool isDone { get { return true; } }
         public byte[] bytes { get { return new byte[0]; } }
+        public string error { get { return "no network"; } }
+        public void Dispose() { }
     }
 }

@@ -264,8 +264,8 @@ public class GameTests
         girl.ThinkWordColor("Red", Color.white);
         Assert.Equal("Word", shown());
         Assert.Equal("c_red", image("Word").sprite.name);
-        Vector2 size = image("Word").rectTransform.sizeDelta;
-        Assert.True(size.x > 0 && size.x <= 200 && size.y > 0 && size.y <= 50, "word size " + size);
+        // The 300x100 sprite fits the 200x50 box with its proportions kept.
+        Assert.Equal(new Vector2(150, 50), image("Word").rectTransform.sizeDelta);
 
         girl.ThinkColorLetter("A", "Red");
         Assert.Equal("ColorLetter", shown());
@@ -299,6 +299,12 @@ public class GameTests
         Assert.Equal("", SoundManager.GetFruitSoundId("kiwi"));
         SoundManager.PlayBtnClick();
         Assert.Equal("ItemTap", MasterAudio.Played.Last());
+        // A new explanation mid-sequence ends the last one: its later clips never play.
+        SoundManager.PlayCountingExplanation(caller, 3);
+        Engine.RunSeconds(1.2f);
+        SoundManager.PlayStikerExplanation();
+        Engine.RunSeconds(2.2f);
+        Assert.Equal(new[] { "g6", "d_3", "g4" }, MasterAudio.Played.Skip(4));
 
         GameData.Instance.voiceEnabled = false;
         SoundManager.checkVoiceEnabled();

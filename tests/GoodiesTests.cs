@@ -113,6 +113,15 @@ public class GoodiesTests
         Engine.Run(10);
         Assert.Equal("second", Application.loadedLevelName);
         Assert.Equal(new[] { "postload second" }, TestLoadingScreen.Steps);
+        // A switch asked for while a load is under way follows once it is done.
+        Engine.RegisterScene("third", () => { });
+        Object.FindObjectOfType<TestPostloader>().IsDone = true;
+        Engine.Run(3);
+        ScenesManager.SwitchScene("first");
+        Engine.Run(4);
+        ScenesManager.SwitchScene("third");
+        Engine.Run(20);
+        Assert.Equal("third", Application.loadedLevelName);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -133,6 +142,9 @@ public class GoodiesTests
         GameObject copy = new GameObject("Copy", typeof(TestPersistent));
         Engine.Run(1);
         Assert.True(copy == null);
+        copy = new GameObject("Copy", typeof(TestPersistent));
+        Engine.Run(1);
+        Assert.True(copy == null);
         Engine.LoadScene("empty");
         Assert.True(inScene == null);
         Assert.True(made != null);
@@ -151,9 +163,14 @@ public class GoodiesTests
         property.Value = 3;
         property.Value = 5;
         property.Unsubscribe(subscriber);
+        Action<int> once = null;
+        once = v => { seen.Add(-v); property.Unsubscribe(once); };
+        property.Subscribe(once);
+        property.Subscribe(subscriber);
         property.Value = 7;
-        Assert.Equal(new[] { 3, 5 }, seen);
-        Assert.Equal(7, property.Value);
+        property.Value = 8;
+        Assert.Equal(new[] { 3, 5, -7, 7, 8 }, seen);
+        Assert.Equal(8, property.Value);
     }
 
     [Fact]

@@ -21,11 +21,16 @@ internal static class MenuKit
         get { InfoPopup p = Menu.infoPopup; return p.gameObject.activeSelf ? p.messageText.text : null; }
     }
 
-    /// <summary>Clicks a gated button and passes the parental check with q.</summary>
+    /// <summary>Clicks a gated button and passes the parental check with a swipe its way.</summary>
     public static void Pass(string click)
     {
         TestHost.Command(click);
-        TestHost.Command("key q");
+        Swipe();
+    }
+
+    public static void Swipe()
+    {
+        TestHost.Command("swipe " + MenuTests.Move(MenuTests.Direction(Menu.parentalControl), 100, 0));
     }
 
     public static string[] Checkboxes()
@@ -36,7 +41,7 @@ internal static class MenuKit
 
 public class MenuTests
 {
-    private static string Direction(ParentalControl p)
+    internal static string Direction(ParentalControl p)
     {
         string t = p.text.text;
         int start = t.IndexOf('>') + 1;
@@ -44,7 +49,7 @@ public class MenuTests
     }
 
     /// <summary>The move along the prompt's direction and across it, as "DX DY".</summary>
-    private static string Move(string direction, float along, float across)
+    internal static string Move(string direction, float along, float across)
     {
         Vector2 v = direction == "left" ? new Vector2(-along, across) : direction == "right" ? new Vector2(along, across)
             : direction == "up" ? new Vector2(across, along) : new Vector2(across, -along);
@@ -130,6 +135,8 @@ public class MenuTests
                 new[] { Finger(0, d, -100, 0), Finger(1, d, -100, 0) }, new[] { Finger(0, d, 100, 0) },
                 new[] { Finger(0, d, 100, 0), Finger(1, d, 100, 50) }, new[] { Finger(0, d, 100, 50), Finger(1, d, 100, 0) },
             };
+            TestHost.Command("key q");
+            Assert.True(p.gameObject.activeSelf, d + " key");
             for (int i = 0; i < wrong.Length; i++)
             {
                 Engine.Touches(wrong[i]);
@@ -187,7 +194,7 @@ public class MenuTests
         TestHost.Command("click MainMenu OnExtraBtnRateClick");
         Assert.Equal("Rate", MenuKit.Menu.parentalControl.title.text);
         Assert.Null(Polljoy.ShownPoll);
-        TestHost.Command("key q");
+        MenuKit.Swipe();
         Assert.Equal("RATE", Polljoy.ShownPoll.Tag);
         Assert.False(MenuKit.Menu.parentalControl.gameObject.activeSelf);
     }
@@ -200,7 +207,7 @@ public class MenuTests
         Assert.Equal(new[] { "https://example.com/game" }, FB.SharedLinks);
         TestHost.Command("click MainMenu OnExtraBtnTwitterClick");
         Assert.Empty(MenuKit.Posts);
-        TestHost.Command("key q");
+        MenuKit.Swipe();
         Assert.StartsWith("Play and learn with fruits! https://example.com/game#", Assert.Single(MenuKit.Posts));
         TestHost.Command("click MainMenu ButtonFacebookInForegrown");
         TestHost.Command("click MainMenu ButtonTwitterInForegrown");

@@ -127,7 +127,7 @@ public class ServiceTests
         Assert.Equal("[screenshot] ScreenShot Description", sns.posts.Last());
         Assert.True(TestHost.Logged("OnScreenShotPosted() Fired."));
         TestHost.Command("gui Post Image");
-        Assert.True(TestHost.Logged("OnFailedToPostImage() Fired. Error: no image data"));
+        Assert.True(TestHost.Logged("Error: Image download failed: no network"));
         TestHost.Command("gui Follow User");
         Assert.Equal(new[] { "welsavo" }, sns.followed);
         Assert.True(TestHost.Logged("OnUserFollowed() Fired. userScreenName: welsavo"));

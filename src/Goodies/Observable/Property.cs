@@ -34,7 +34,8 @@ namespace Goodies.Observable
 
         private void Notify()
         {
-            foreach (var action in _actions)
+            // A copy, so a subscriber may subscribe or unsubscribe inside its callback.
+            foreach (var action in _actions.ToArray())
             {
                 action(_value);
             }

@@ -18,6 +18,7 @@ namespace Goodies.SceneSystem
 
         private string _currentSceneName;
         private string _nextSceneName;
+        private string _loadingSceneName;
 
         private AsyncOperation _sceneLoadOperation;
         private AsyncOperation _resourceUnloadOperation;
@@ -129,6 +130,7 @@ namespace Goodies.SceneSystem
 
         private void OnLoadingScreenShowCompelted()
         {
+            _loadingScreen.ShowCompleted.RemoveListener(OnLoadingScreenShowCompelted);
             System.GC.Collect();
             
             ChangeState(SceneState.Load);
@@ -139,8 +141,9 @@ namespace Goodies.SceneSystem
             if (_sceneLoadOperation == null)
             {
                 // The operation is kept so later frames can poll isDone instead of starting a
-                // second load.
-                _sceneLoadOperation = Application.LoadLevelAsync(_nextSceneName);
+                // second load. The name is kept too, since SwitchScene may change the next one meanwhile.
+                _loadingSceneName = _nextSceneName;
+                _sceneLoadOperation = Application.LoadLevelAsync(_loadingSceneName);
             }
             else if (_sceneLoadOperation.isDone)
             {
@@ -174,8 +177,8 @@ namespace Goodies.SceneSystem
 
         private void UpdatePostloadState()
         {
-            // The scene counts as current from here on, so a SwitchScene call to it is ignored.
-            _currentSceneName = _nextSceneName;
+            // The loaded scene counts as current from here on, so a SwitchScene call to it is ignored.
+            _currentSceneName = _loadingSceneName;
 
             if (_postloader == null)
             {
@@ -220,6 +223,7 @@ namespace Goodies.SceneSystem
 
         private void OnLoadingScreenHideCompleted()
         {
+            _loadingScreen.HideCompleted.RemoveListener(OnLoadingScreenHideCompleted);
             System.GC.Collect();
             
             ChangeState(SceneState.Wait);

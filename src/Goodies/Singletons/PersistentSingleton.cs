@@ -48,7 +48,11 @@ namespace Goodies.Singletons
 
         protected virtual void OnDestroy()
         {
-            _instanse = null;
+            // Only the cached instance clears the reference, not a copy that destroys itself.
+            if (_instanse == this)
+            {
+                _instanse = null;
+            }
         }
     }
 }
