@@ -141,7 +141,8 @@ namespace Goodies.SceneSystem
             if (_sceneLoadOperation == null)
             {
                 // The operation is kept so later frames can poll isDone instead of starting a
-                // second load. The name is kept too, since SwitchScene may change the next one meanwhile.
+                // second load. The name is kept too, since SwitchScene may change the next one
+                // meanwhile.
                 _loadingSceneName = _nextSceneName;
                 _sceneLoadOperation = Application.LoadLevelAsync(_loadingSceneName);
             }
