@@ -56,7 +56,7 @@ public class GameTests
         return Game<CountingGame>().GetComponentsInChildren<GenericItem>(false).ToList();
     }
 
-    // ---------------- job 5: the mini-game sequence ----------------
+    // ---------------- the mini-game sequence ----------------
     [Fact]
     public void MiniGamesFollowOneAnotherWithRunScrollTrackingAndAds()
     {
@@ -114,7 +114,7 @@ public class GameTests
         Assert.Equal(2, Object.FindObjectsOfType<BaseMinigame>().Count(Shown));
     }
 
-    // ---------------- job 6: counting (and the collect curve) ----------------
+    // ---------------- counting (and the collect curve) ----------------
     [Fact]
     public void CountingGameCountsEachTapIntoTheLunchboxAndMovesOnAtN()
     {
@@ -155,7 +155,7 @@ public class GameTests
         Assert.Single(Object.FindObjectsOfType<BaseMinigame>(), Shown);
     }
 
-    // ---------------- job 7: matching pairs ----------------
+    // ---------------- matching pairs ----------------
     [Fact]
     public void MatchingPairsKeepsSameCardsOpenClosesDifferentOnesAndMovesOn()
     {
@@ -191,7 +191,7 @@ public class GameTests
         Assert.All(game.GetComponentsInChildren<MatchItem>(), c => Assert.Equal("card_back", face(c)));
     }
 
-    // ---------------- job 8: stickers ----------------
+    // ---------------- stickers ----------------
     [Fact]
     public void StickerDroppedOnTheBoardIsLockedAndAnimatedElsewhereGoesBack()
     {
@@ -218,7 +218,7 @@ public class GameTests
         Assert.Equal(start, Program.Find("Sticker1").transform.position);
     }
 
-    // ---------------- job 9: back to the menu ----------------
+    // ---------------- back to the menu ----------------
     [Fact]
     public void EscapeInTheGameLoadsTheMenuWithAClick()
     {
@@ -228,7 +228,7 @@ public class GameTests
         Assert.Contains("ItemTap", MasterAudio.Played);
     }
 
-    // ---------------- job 17: the thought bubble ----------------
+    // ---------------- the thought bubble ----------------
     [Fact]
     public void ThoughtBubbleShowsOneKindOfContentAtATime()
     {
@@ -285,7 +285,7 @@ public class GameTests
         Assert.False(bubble.gameObject.activeSelf);
     }
 
-    // ---------------- job 18: sounds ----------------
+    // ---------------- sounds ----------------
     [Fact]
     public void SoundManagerPlaysIdsAndSequencesInOrderAndMutesBusesFromGameData()
     {
@@ -319,7 +319,7 @@ public class GameTests
         Assert.True(MasterAudio.IsBusMuted("SFX"));
     }
 
-    // ---------------- job 24: item databases ----------------
+    // ---------------- item databases ----------------
     [Fact]
     public void ItemDatabasesPickRandomItemsWithinTheirRules()
     {

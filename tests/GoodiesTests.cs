@@ -80,7 +80,7 @@ public class GoodiesTests
         Engine.Run(10);
     }
 
-    // ---------------- job 25: the scene manager ----------------
+    // ---------------- the scene manager ----------------
     [Fact]
     public void ScenesManagerLoadsTheFirstSceneAndSwitchesBehindTheLoadingScreenAfterThePostload()
     {
@@ -125,7 +125,7 @@ public class GoodiesTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    // ---------------- job 26: Goodies utilities ----------------
+    // ---------------- Goodies utilities ----------------
     [Fact]
     public void SingletonsFindMakeOrKeepTheirOneInstance()
     {
@@ -212,7 +212,7 @@ public class GoodiesTests
         Assert.Equal(new Vector3(1, 2, 3), Mathematics.Bezier3DPoint(0.25f, line));
     }
 
-    // ---------------- job 27: JSON samples ----------------
+    // ---------------- JSON samples ----------------
     [Fact]
     public void JsonSamplesRoundTripTheirObject()
     {
@@ -223,7 +223,7 @@ public class GoodiesTests
         Assert.Equal("Simple Object", Engine.Log.Last());
     }
 
-    // ---------------- job 28: small components ----------------
+    // ---------------- small components ----------------
     [Fact]
     public void SmallComponentsSetTheSortingOrderMoveAndWrapTheScroll()
     {
