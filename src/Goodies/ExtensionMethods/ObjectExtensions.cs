@@ -36,13 +36,13 @@ namespace Goodies.ExtensionMethods
                 return null;
             }
 
-            var obj2 = Object.FindObjectsOfType<MonoBehaviour>().OfType<T>().FirstOrDefault();
-            if (obj2 == null)
+            var found = Object.FindObjectsOfType<MonoBehaviour>().OfType<T>().FirstOrDefault();
+            if (found == null)
             {
                 Debug.LogError("Can not get component of interface " + typeof(T));
             }
 
-            return obj2;
+            return found;
         }
 
         public static T[] FindObjectsOfInterface<T>(this Object obj) where T : class
@@ -59,13 +59,13 @@ namespace Goodies.ExtensionMethods
 
         public static T FindObjectSafe<T>(this Object obj) where T : MonoBehaviour
         {
-            var obj2 = Object.FindObjectOfType<T>();
-            if (obj2 == null)
+            var found = Object.FindObjectOfType<T>();
+            if (found == null)
             {
                 Debug.LogError("Can not get component of type " + typeof (T));
             }
 
-            return obj2;
+            return found;
         }
     }
 }
