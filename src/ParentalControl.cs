@@ -8,17 +8,17 @@ public class ParentalControl : MonoBehaviour {
 	public Text title;
 	public Action nextStep;
 
-	private int rd;
+	private int directionIndex;
 
 
 	public void InitControl(string title){
-		// Range with int bounds excludes the maximum, so rd is 0 to 3 and matches the four cases
-		// and the prompt text.
-		rd = UnityEngine.Random.Range (0, 4);
+		// Range with int bounds excludes the maximum, so directionIndex is 0 to 3 and matches the
+		// four cases and the prompt text.
+		directionIndex = UnityEngine.Random.Range (0, 4);
 
 		string direction = string.Empty;
 
-		switch (rd) {
+		switch (directionIndex) {
 		case 0:
 			direction = "left";
 			break;
@@ -55,36 +55,36 @@ public class ParentalControl : MonoBehaviour {
 		if (myTouches.Length == 2)
 		{
 			if (myTouches [0].phase == TouchPhase.Moved && myTouches [1].phase == TouchPhase.Moved) {
-				bool tr = false;
-				switch (rd) {
+				bool swiped = false;
+				switch (directionIndex) {
 				case 0:
 					// A swipe counts only when movement along the asked axis is more than twice
 					// the cross-axis movement. Example: dx -10 with dy 4 passes for left (10 > 8);
 					// dy 6 fails (10 < 12).
 					if (-myTouches [0].deltaPosition.x > Mathf.Abs (myTouches [0].deltaPosition.y * 2)) {
 						if (-myTouches [1].deltaPosition.x > Mathf.Abs (myTouches [1].deltaPosition.y * 2)) {
-							tr = true;
+							swiped = true;
 						}
 					}
 					break;
 				case 1:
 					if (myTouches [0].deltaPosition.y > Mathf.Abs (myTouches [0].deltaPosition.x * 2)) {
 						if (myTouches [1].deltaPosition.y > Mathf.Abs (myTouches [1].deltaPosition.x * 2)) {
-							tr = true;
+							swiped = true;
 						}
 					}
 					break;
 				case 2:
 					if (myTouches [0].deltaPosition.x > Mathf.Abs (myTouches [0].deltaPosition.y * 2)) {
 						if (myTouches [1].deltaPosition.x > Mathf.Abs (myTouches [1].deltaPosition.y * 2)) {
-							tr = true;
+							swiped = true;
 						}
 					}
 					break;
 				case 3:
 					if (-myTouches [0].deltaPosition.y > Mathf.Abs (myTouches [0].deltaPosition.x * 2)) {
 						if (-myTouches [1].deltaPosition.y > Mathf.Abs (myTouches [1].deltaPosition.x * 2)) {
-							tr = true;
+							swiped = true;
 						}
 					}
 					break;
@@ -92,7 +92,7 @@ public class ParentalControl : MonoBehaviour {
 
 				// The prompt hides itself after running nextStep, so the action cannot fire again
 				// on later frames.
-				if (tr) {
+				if (swiped) {
 					nextStep ();
 					gameObject.SetActive (false);
 				}
