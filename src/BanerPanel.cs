@@ -25,7 +25,7 @@ public class BanerPanel : MonoBehaviour
         headBanerImage.sprite = mainConfigAsset.headBanerImage;
 
         // Two banners per row, rounded up: 5 banners give 2 + 1 = 3 rows.
-        int countLiness = (int)(mainConfigAsset.banerImage.Count / 2);
+        int countLiness = mainConfigAsset.banerImage.Count / 2;
 
         if (mainConfigAsset.banerImage.Count % 2 > 0)
         {
